@@ -38,8 +38,8 @@ public class CarEffects : MonoBehaviour
             NotificationCenter.DefaultCenter.PostNotification(this, shieldActivatedNotification);
         shieldEffectObject.SetActive(true);
         health.invulnerable = true;
-        // A second activation starts another timer without stopping the first, and the earlier
-        // timer ends the shield first.
+        // A renewed shield stops the running timer, so it lasts a full shieldTime.
+        StopCoroutine("TrackShieldTime");
         StartCoroutine("TrackShieldTime");
     }
 

@@ -11,11 +11,10 @@ public class EternalObject : MonoBehaviour
 			singleObject = GameObject.Find(gameObject.name);
 		}
 
-		// The search can find this object itself, in which case even the first copy destroys
-		// itself.
+		// The search finds the first object of this name: this one, unless a copy came before it.
 		GameObject go = GameObject.Find(gameObject.name);
 		
-		if(go == null)
+		if(go == gameObject)
 		{
 			DontDestroyOnLoad(gameObject);
 		}

@@ -108,10 +108,14 @@ public class NitroController : MonoBehaviour
     public void OnNitroPress()
     {
         isPressed = true;
+        if (isPlayer)
+            NotificationCenter.DefaultCenter.PostNotification(this, "PlayerNitroActivated");
     }
 
     public void OnNitroRelease()
     {
         isPressed = false;
+        if (isPlayer)
+            NotificationCenter.DefaultCenter.PostNotification(this, "PlayerNitroDeActivated");
     }
 }

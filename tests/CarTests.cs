@@ -32,6 +32,18 @@ public class CarEffectsTests : Level
         effects.gameObject.SendMessage("OnRespawn");
         Assert.False(shield.activeSelf || health.invulnerable);
     }
+
+    [Fact]
+    public void RenewedShieldLastsAFullShieldTime()
+    {
+        effects.EnergyShieldActivated();
+        Run(0.5f);
+        effects.EnergyShieldActivated();
+        Run(0.75f);
+        Assert.True(health.invulnerable);
+        Run(0.25f);
+        Assert.False(health.invulnerable);
+    }
 }
 
 public class FreezeEffectTests : Level
@@ -144,6 +156,31 @@ public class NitroControllerTests : Level
         Assert.Equal(0.6f, nitro.currentValue, 3);
         Assert.Equal(1.0f, nitro.playerCar.dragCoeffMultiplayer);
         Assert.Equal(0.0f, nitro.motionBlur.MotionScale);
+    }
+
+    [Fact]
+    public void NitroButtonLightsThePlayersTrailUntilReleasedAbortedRestartedOrRespawned()
+    {
+        NitroController nitro = Car(true);
+        var light = Make("TrailLight", nitro.transform).AddComponent<TrailLight>();
+        light.flare = Make("Flare", light.transform).AddComponent<Renderer>();
+        light.trail = light.gameObject.AddComponent<TrailRenderer>();
+        Engine.Step(0.125f);
+        Assert.False(light.flare.enabled || light.trail.enabled);
+        System.Action[] ends =
+        {
+            nitro.OnNitroRelease, () => NotificationCenter.DefaultCenter.PostNotification(nitro, "PlayerNitroAborted"),
+            () => light.gameObject.SendMessage("OnRestart"), () => light.gameObject.SendMessage("OnRespawn")
+        };
+        foreach (System.Action end in ends)
+        {
+            nitro.OnNitroPress();
+            Run(0.5f);
+            Assert.True(light.flare.enabled && light.trail.enabled);
+            Assert.InRange(light.flare.transform.localScale.x, 0.5f, 1.0f);
+            end();
+            Assert.False(light.flare.enabled || light.trail.enabled);
+        }
     }
 
     [Fact]

@@ -42,6 +42,19 @@ public class SceneTests : Level
         Assert.All(first, go => Assert.True(go));
     }
 
+    [Fact]
+    public void EternalObjectKeepsTheFirstObjectOfItsName()
+    {
+        GameObject first = Make("Music"), later;
+        first.AddComponent<EternalObject>();
+        Engine.Step(0.125f);
+        Application.LoadLevel("Race");
+        (later = Make("Music")).AddComponent<EternalObject>();
+        Engine.Step(0.125f);
+        Assert.True(first);
+        Assert.False(later);
+    }
+
     static GameObject[] BuildLevel()
     {
         GameObject[] level = { Make("Common"), Make("UI"), Make("Music") };
