@@ -24,8 +24,7 @@ public class NotificationCenter : MonoBehaviour
     {
         if (!observers.ContainsKey(name))
             observers[name] = new List<Component>();
-        if (!observers[name].Contains(observer))
-            observers[name].Add(observer);
+        observers[name].Add(observer);
     }
 
     public void RemoveObserver(Component observer, string name)
@@ -40,9 +39,7 @@ public class NotificationCenter : MonoBehaviour
             return;
         // Observers destroyed without removing themselves are skipped.
         foreach (Component observer in observers[name].ToArray())
-        {
             if (observer != null)
                 observer.gameObject.SendMessage(name, sender, SendMessageOptions.DontRequireReceiver);
-        }
     }
 }

@@ -15,10 +15,7 @@ public class ObjectPool : MonoBehaviour
         instance = this;
     }
 
-    /// <summary>
-    /// Returns an active object named objectType: a pooled one first, else a new copy of the template
-    /// unless onlyPooled is set. An unknown name gets null.
-    /// </summary>
+    // A pooled object first, else a new copy of the template unless onlyPooled; an unknown name gets null.
     public GameObject GetObjectForType(string objectType, bool onlyPooled)
     {
         GameObject pooled = pooledObjects.Find(obj => obj != null && obj.name == objectType);

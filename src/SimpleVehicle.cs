@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A car: each physics step its speed moves toward maxSpeed scaled by fakeSlowDownCoeff, gaining
-/// speed at a rate that dragCoeffMultiplayer multiplies, and the car moves forward by that speed.
+/// A car that speeds toward maxSpeed × fakeSlowDownCoeff at a rate that dragCoeffMultiplayer scales.
 /// </summary>
 public class SimpleVehicle : MonoBehaviour
 {
@@ -22,9 +21,7 @@ public class SimpleVehicle : MonoBehaviour
         transform.position += transform.forward * (carSpeed * Time.deltaTime);
     }
 
-    /// <summary>
-    /// Keeps the sideways slip that the wheels report.
-    /// </summary>
+    // Keeps the sideways slip that the wheels report.
     public void SetSkidParam(float sidewaysSlip)
     {
         skidParam = sidewaysSlip;

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's built-in components. Nothing is drawn, simulated or heard: each
-// keeps the state that the scripts set; WheelCollider's rpm and ground hit are set by whoever plays physics.
+// Stand-in for the Unity engine's built-in components: each only keeps the state that is set on it.
 using System.Collections.Generic;
 
 namespace UnityEngine;

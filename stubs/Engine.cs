@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's player loop: Engine.Step plays one frame, messages are sent by
-// reflection, and Application loads a level or quits. Time and WaitForSeconds are the engine's own.
+// Stand-in for the Unity engine's player loop: Engine.Step plays a frame; Application loads or quits.
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -19,7 +18,7 @@ public class WaitForSeconds(float seconds)
 
 public static class Application
 {
-    // Every root object not kept by DontDestroyOnLoad is destroyed; the caller builds the next level.
+    // The caller builds the next level.
     public static void LoadLevel(string name)
     {
         foreach (GameObject go in Engine.objects.ToArray())
@@ -39,11 +38,8 @@ public static class Application
 
 public static class Engine
 {
-    internal class Routine
+    internal record Routine(MonoBehaviour owner, string name, IEnumerator steps)
     {
-        internal MonoBehaviour owner;
-        internal string name;
-        internal IEnumerator steps;
         internal float resumeAt;
     }
 
@@ -69,7 +65,6 @@ public static class Engine
         }
     }
 
-    // Start runs once, before a component's first FixedUpdate or Update.
     private static void Broadcast(string method)
     {
         foreach (GameObject go in objects.ToArray())
@@ -131,7 +126,6 @@ public static class Engine
             routine.resumeAt = Time.time + (routine.steps.Current is WaitForSeconds wait ? wait.seconds : 0);
     }
 
-    // Destroys the object with its children, as OnDestroy is sent to each component.
     internal static void DestroyNow(GameObject go)
     {
         if (go == null)

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's object model (Object, GameObject, Component, Transform,
-// MonoBehaviour): the members that the scripts, the example and the tests call. Engine.cs plays the frame.
+// Stand-in for the Unity engine's objects, components, transforms and messages.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -24,7 +23,6 @@ public class Object
 
     public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
 
-    // Copies the object with its children and components; references into the original point at the copies.
     public static Object Instantiate(Object original)
     {
         var map = new Dictionary<Object, Object>();
@@ -120,21 +118,10 @@ public class Transform : Component
 {
     internal readonly List<Transform> children = new List<Transform>();
     private Transform parentTransform;
-    private Vector3 worldPosition;
     public Quaternion rotation = Quaternion.identity;
     public Vector3 localScale = Vector3.one;
 
-    // Children keep their offset, so they move with their parent.
-    public Vector3 position
-    {
-        get => worldPosition;
-        set
-        {
-            foreach (Transform child in children)
-                child.position += value - worldPosition;
-            worldPosition = value;
-        }
-    }
+    public Vector3 position;
 
     public Transform parent
     {
@@ -164,7 +151,7 @@ public class Transform : Component
 public class MonoBehaviour : Component
 {
     public void StartCoroutine(string methodName) =>
-        Engine.Run(new Engine.Routine { owner = this, name = methodName, steps = (System.Collections.IEnumerator)Engine.Method(this, methodName).Invoke(this, null) });
+        Engine.Run(new Engine.Routine(this, methodName, (System.Collections.IEnumerator)Engine.Method(this, methodName).Invoke(this, null)));
 
     public void StopCoroutine(string methodName) => Engine.routines.RemoveAll(routine => routine.owner == this && routine.name == methodName);
 }

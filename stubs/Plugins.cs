@@ -1,5 +1,4 @@
-// Plain stand-ins for two plug-ins outside Unity that NitroController drives: NGUI's UISlider and
-// the Easyflow motion-blur camera effect. Each only holds the value that the scripts set.
+// Plain stand-ins for NGUI's UISlider and the Easyflow motion-blur effect, holding one value each.
 public class UISlider : UnityEngine.MonoBehaviour
 {
     public float sliderValue = 1.0f;

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's value types and static helpers (Vector3, Quaternion, Color, Mathf,
-// Random, Debug, Gizmos): the members that the scripts call. Debug and Gizmos write to the console.
+// Stand-in for the Unity engine's value types and helpers; Debug and Gizmos write to the console.
 using System;
 
 namespace UnityEngine;

@@ -7,17 +7,19 @@ using Xunit;
 // The engine's stand-in keeps one scene, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// Each test builds its level in an empty scene, steps frames and reads what the scripts log.
-/// </summary>
+// Each test builds the example's race level in an empty scene, steps frames and reads the log.
 public abstract class Level : IDisposable
 {
     protected readonly StringWriter log = new StringWriter();
+    protected readonly NitroController player, rival;
+    protected readonly SimpleVehicle car;
 
     protected Level()
     {
         Application.Quit();
         Console.SetOut(log);
+        Program.BuildLevel();
+        (player, rival, car) = (Program.player, Program.rival, Program.player.playerCar);
     }
 
     public void Dispose() => Application.Quit();
@@ -28,29 +30,13 @@ public abstract class Level : IDisposable
             Engine.Step(0.125f);
     }
 
-    protected static GameObject Make(string name, Transform parent = null)
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent;
-        return go;
-    }
-
-    protected static GameObject MainCamera(Vector3 position)
-    {
-        GameObject camera = Make("Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        camera.transform.position = position;
-        return camera;
-    }
+    protected static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
     protected static void Near(Vector3 expected, Vector3 actual) =>
         Assert.True((expected - actual).magnitude < 0.001f, "expected " + expected + ", got " + actual);
 }
 
-/// <summary>
-/// Stands for the parts of the game that listen: it records the messages it gets.
-/// </summary>
+// Stands for the parts of the game that listen to notifications.
 public class Receiver : MonoBehaviour
 {
     public readonly List<string> heard = new List<string>();
@@ -67,5 +53,4 @@ public class Receiver : MonoBehaviour
     void PlayerFrozen() => heard.Add("PlayerFrozen");
     void PlayerFrozenTap() => heard.Add("PlayerFrozenTap");
     void PlayerUnfrozen() => heard.Add("PlayerUnfrozen");
-    void OnFinishColliderCollision(GameObject vehicle) => heard.Add("Finish " + vehicle.name);
 }
