@@ -65,7 +65,8 @@ public sealed class GameObject : Object
 
     public Transform transform { get; }
     public bool activeSelf => active;
-    public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+    public bool activeInHierarchy => active && parentActive;
+    private bool parentActive => transform.parent == null || transform.parent.gameObject.activeInHierarchy;
     public Renderer renderer => GetComponent<Renderer>();
 
     public T AddComponent<T>() where T : Component, new() => (T)Attach(new T());
@@ -88,7 +89,7 @@ public sealed class GameObject : Object
         if (active == value)
             return;
         active = value;
-        if (transform.parent == null || transform.parent.gameObject.activeInHierarchy)
+        if (parentActive)
             Engine.Activate(this, value);
     }
 
