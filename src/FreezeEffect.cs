@@ -147,6 +147,7 @@ public class FreezeEffect : MonoBehaviour
         }
         freezeEmitter = null;
         tapEmitter = null;
+        timeLeft = 0.0f;
         isActivated = false;
     }
 

@@ -20,12 +20,16 @@ public class NitroController : MonoBehaviour
 
     void Update()
     {
-        // The gauge drains while held and refills while released, clamped to the 0..1 range.
+        // The gauge drains while held and refills while released, clamped to 0..1; empty, it aborts nitro.
         if (isPressed && currentValue > 0.0f)
         {
             currentValue -= decreaseSpeed * Time.deltaTime;
-            if (currentValue < 0.0f)
+            if (currentValue <= 0.0f)
+            {
                 currentValue = 0.0f;
+                if (isPlayer)
+                    NotificationCenter.DefaultCenter.PostNotification(this, "PlayerNitroAborted");
+            }
 			
         }
         if (!isPressed && currentValue < 1.0f)
@@ -35,9 +39,9 @@ public class NitroController : MonoBehaviour
                 currentValue = 1.0f;
         }
 
-		if (isPressed) {			
-			// The held state sets the drag multiplier every frame, overriding any other value
-			// written to it.
+		if (isPressed && currentValue > 0.0f) {			
+			// Held with nitro left, it sets the drag multiplier every frame, overriding any other
+			// value written to it.
 			playerCar.dragCoeffMultiplayer = 2.5f;
 			if (motionBlur != null)
 				motionBlur.MotionScale = 0.5f;

@@ -86,6 +86,10 @@ public class CarTests : Level
         Assert.Equal(0.6f, player.currentValue, 3);
         Assert.Equal(1.0f, car.dragCoeffMultiplayer);
         Assert.Equal(0.0f, player.motionBlur.MotionScale);
+        // An empty gauge ends the boost while the button is still held.
+        player.OnNitroPress();
+        Run(1.5f);
+        Assert.Equal((0.0f, 1.0f, 0.0f), (player.currentValue, car.dragCoeffMultiplayer, player.motionBlur.MotionScale));
     }
 
     [Fact]
@@ -96,7 +100,7 @@ public class CarTests : Level
         Assert.False(light.flare.enabled || light.trail.enabled);
         System.Action[] ends =
         {
-            player.OnNitroRelease, () => NotificationCenter.DefaultCenter.PostNotification(player, "PlayerNitroAborted"),
+            player.OnNitroRelease, () => Run(1.5f) /* empties the gauge */,
             () => light.gameObject.SendMessage("OnRestart"), () => light.gameObject.SendMessage("OnRespawn")
         };
         foreach (System.Action end in ends)
