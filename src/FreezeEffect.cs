@@ -21,7 +21,7 @@ public class FreezeEffect : MonoBehaviour
 
     string FreezeNotification = "PlayerFrozen";
     string PlayerUnfrozenNotification = "PlayerUnfrozen";
-    string FrosenTapNotification = "PlayerFrozenTap";
+    string FrozenTapNotification = "PlayerFrozenTap";
 
     void Start()
     {
@@ -160,7 +160,7 @@ public class FreezeEffect : MonoBehaviour
         
         if (timeLeft > 0.0f)
         {
-            NotificationCenter.DefaultCenter.PostNotification(this, FrosenTapNotification);
+            NotificationCenter.DefaultCenter.PostNotification(this, FrozenTapNotification);
             timeLeft -= timeDropPerTouch;
             if (tapEmitter != null)
                 tapEmitter.Emit();
