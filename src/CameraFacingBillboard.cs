@@ -10,8 +10,7 @@ public class CameraFacingBillboard : MonoBehaviour
 	void Start()
 	{
 		// The main camera must exist at Start; later camera changes are not followed.
-		var camera = Camera.mainCamera;
-		targetTransform = camera.transform;
+		targetTransform = Camera.mainCamera.transform;
 	}
 	
 	void Update()

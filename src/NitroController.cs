@@ -90,12 +90,6 @@ public class NitroController : MonoBehaviour
             if (isPlayer)
             {
                 indicator.sliderValue = AutoNitroTimer / AutoNitroTime;
-
-                float SpeedSliderValue = playerCar.carSpeed / (playerCar.maxSpeed * 0.5f);
-                if (SpeedSliderValue < 0.0f)
-                    SpeedSliderValue = 0.0f;
-                if (SpeedSliderValue > 1.0f)
-                    SpeedSliderValue = 1.0f;
             }
             // Only cars not driven by the player get the drag boost from auto nitro.
             if (!playerCar.ControlledByPlayer)

@@ -10,8 +10,7 @@ public class SignalLight : MonoBehaviour
 
     void Start()
     {
-        var camera = Camera.mainCamera;
-        targetTransform = camera.transform;
+        targetTransform = Camera.mainCamera.transform;
         StartCoroutine("Blink");
     }
 

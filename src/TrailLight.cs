@@ -17,7 +17,7 @@ public class TrailLight : MonoBehaviour
         NotificationCenter.DefaultCenter.AddObserver(this, "PlayerNitroAborted");
         flareTransform = flare.gameObject.transform;
         // Scale is captured before any flicker changes it.
-        flareInitialScale = flareTransform.localScale * 1.0f;
+        flareInitialScale = flareTransform.localScale;
         TrailLightDeactivate();
     }
 
